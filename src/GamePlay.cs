@@ -193,16 +193,15 @@ public class GamePlay : MonoBehaviour
         timeLeftAler.transform.rotation = timeLeftAlerHide.transform.rotation;
         timeLeftAler.transform.localScale = timeLeftAlerHide.transform.localScale;
 
-        // This renders the time left over from the last level, before timeLeft is reset below.
+        // Throws if AllLevels has no child named lvlNo, or if that child lacks a LevelSetting.
+        timeLeft = AllLevels.transform.Find(lvlNo).gameObject.GetComponent<LevelSetting>().LevelCompleteTime;
+        timeForLevelComplete = timeLeft;
+
+        // The clock shows the level's own time through the countdown.
         string minText = Mathf.Floor(timeLeft / 60).ToString("00");
         string secText = Mathf.Floor(timeLeft % 60).ToString("00") + " ";
 
         timerText.text = minText + ":" + secText;
-
-
-        // Throws if AllLevels has no child named lvlNo, or if that child lacks a LevelSetting.
-        timeLeft = AllLevels.transform.Find(lvlNo).gameObject.GetComponent<LevelSetting>().LevelCompleteTime;
-        timeForLevelComplete = timeLeft;
 
 
 
@@ -223,6 +222,8 @@ public class GamePlay : MonoBehaviour
         vehicle.transform.position = AllLevels.transform.Find(lvlNo).gameObject.transform.Find("Vehicle Start Point").gameObject.transform.position;
         vehicle.transform.rotation = AllLevels.transform.Find(lvlNo).gameObject.transform.Find("Vehicle Start Point").gameObject.transform.rotation;
         vehicle.transform.localScale = AllLevels.transform.Find(lvlNo).gameObject.transform.Find("Vehicle Start Point").gameObject.transform.localScale;
+
+        StartCoroutine("ActiveBusBrake");
 
 
         // The camera is told the target only after 2 seconds of scaled time. See
@@ -531,8 +532,6 @@ public class GamePlay : MonoBehaviour
         parkingScript.VehicleParked = false;
         parkingCounter.SetActive(false);
 
-        LevelCompleteByUser();
-
         int levelScor = 0;
         // The score comes from the time left, so parking sooner scores higher.
         levelScor = ScoreManager.instance.CalculateScore(timeLeft);
@@ -541,6 +540,9 @@ public class GamePlay : MonoBehaviour
         {
             ScoreManager.instance.SetLevelHighScore(LevelNo, levelScor);
         }
+
+        // After the high score is raised, so the unlocked level screen shows the new star.
+        LevelCompleteByUser();
 
         levelScore.GetComponent<Text>().text = System.Convert.ToString(levelScor);
         levelHighScore.GetComponent<Text>().text = System.Convert.ToString(ScoreManager.instance.GetLevelHighScore(LevelNo));
@@ -590,10 +592,10 @@ public class GamePlay : MonoBehaviour
     public void BackButton()
     {
         // Drops the current screen and shows the one before it. Going through ScreenToLoad pushes
-        // that screen again, so the stack holds it once.
+        // that screen again, so it is taken off too and the stack holds it once.
         GameScreenStack.Pop();
 
-        ScreenToLoad(GameScreenStack.Peek().ToString());
+        ScreenToLoad(GameScreenStack.Pop().ToString());
     }
 
 
