@@ -156,11 +156,11 @@ public static class Scenes
         game.BusImages = new Sprite[3];
         for (int i = 0; i < 3; i++)
         {
-            game.BusBodyTexture[i] = new Texture { name = "paint" + i };
+            game.BusBodyTexture[i] = new Texture();
             game.BusImages[i] = new Sprite { name = "bus" + i };
         }
         game.BusValue = new int[] { 0, 300, 600 };
-        game.VehicleBodyMaterial = new Material { name = "BusBody" };
+        game.VehicleBodyMaterial = new Material();
         game.OBjBus = new GameObject("OBjBus");
 
         Canvas = new GameObject("Canvas");
