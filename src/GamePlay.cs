@@ -341,8 +341,8 @@ public class GamePlay : MonoBehaviour
     //Parking Counter
     void parkingCounterStart()
     {
-        // Staying parked pauses the level timer. parkingTime counts down from 4 and is not reset
-        // when the bus leaves, so parked time adds up across tries.
+        // Staying parked pauses the level timer. parkingTime counts down from 4 and starts again
+        // when the bus leaves, so the bus must stay parked the whole time.
         runTimeLeft = false;
 
         parkingCounter.SetActive(true);
@@ -367,6 +367,7 @@ public class GamePlay : MonoBehaviour
     void parkingCounterEnd()
     {
         runTimeLeft = true;
+        parkingTime = 4;
         parkingCounter.SetActive(false);
     }
 
@@ -501,9 +502,11 @@ public class GamePlay : MonoBehaviour
 
     /// <summary>
     /// Replays the current LevelNo through StartPlay, which builds a new bus and resets the timers.
+    /// The bus still in play, as on the pause screen, is removed first.
     /// </summary>
     public void GameRestart()
     {
+        DestroyOldBusObject();
         StartPlay();
     }
 
@@ -738,7 +741,7 @@ public class GamePlay : MonoBehaviour
 
     /// <summary>
     /// Reads AllLevels children by index, so their order must match the level numbers. Stars are
-    /// only ever switched on here, never off.
+    /// switched off before the one for the high score is switched on.
     /// </summary>
     void SetLevelStar()
     {
@@ -756,6 +759,11 @@ public class GamePlay : MonoBehaviour
 
 
             int levelHighScor = PlayerPrefs.GetInt(StaticKey.LevelHighScoer + (i + 1).ToString("00"), 0);
+
+            for (int star = 0; star < starImage.transform.childCount; star++)
+            {
+                starImage.transform.GetChild(star).gameObject.SetActive(false);
+            }
 
             if (levelHighScor >= 0 && levelHighScor <= lowLimit)
             {

@@ -150,6 +150,9 @@ public class JobTests
         Scenes.Wait(4.5f);
         Assert.True(int.Parse(game.levelScore.GetComponent<Text>().text) < int.Parse(highScore));
         Assert.Equal(highScore, game.levelHighScore.GetComponent<Text>().text);
+        // From the pause screen the bus in play is replaced, so the menu leaves none.
+        Play.Tap("Restart", "Pause", "Restart", "Pause", "Menu");
+        Assert.Null(GameObject.FindWithTag("Bus"));
     }
 
     [Fact]
