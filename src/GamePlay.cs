@@ -99,7 +99,7 @@ public class GamePlay : MonoBehaviour
     public GameObject Play;
 
     float speed = 0.1f;
-    Quaternion pos;
+    Quaternion busRotation;
 
     public GameObject GuidePlane;
     public Animator GuideAni;
@@ -120,7 +120,7 @@ public class GamePlay : MonoBehaviour
 
         GetUserSettingFromPlayerPrefabs();
 
-        pos = OBjBus.transform.rotation;
+        busRotation = OBjBus.transform.rotation;
     }
 
     // Update is called once per frame
@@ -680,7 +680,7 @@ public class GamePlay : MonoBehaviour
 
         try
         {
-            GameObject a = AllLevels.transform.Find(LevelNo).gameObject;
+            GameObject nextLevel = AllLevels.transform.Find(LevelNo).gameObject;
 
             levelNo--;
             LevelNo = levelNo.ToString("00");
@@ -703,9 +703,9 @@ public class GamePlay : MonoBehaviour
         // "01", "02" and so on by their order.
         for (int i = 0; i < UILevelNo; i++)
         {
-            GameObject gameObject = Instantiate(Button);
-            gameObject.transform.SetParent(LevelScreenContent.transform, false);
-            gameObject.GetComponent<Button>().onClick.AddListener(StartPlay);
+            GameObject levelButton = Instantiate(Button);
+            levelButton.transform.SetParent(LevelScreenContent.transform, false);
+            levelButton.GetComponent<Button>().onClick.AddListener(StartPlay);
         }
     }
 

@@ -37,8 +37,8 @@ public class Loading : MonoBehaviour
             // 1. For example, 0.45 shows 50 %.
             float progress = Mathf.Clamp01(operation.progress / .9f);
             slider.value = progress;
-            int test = (int)(progress * 100);
-            progressText.text = test + " %";
+            int percent = (int)(progress * 100);
+            progressText.text = percent + " %";
 
             yield return null;
         }
